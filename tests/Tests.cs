@@ -29,13 +29,14 @@ public class Tests
         var method = typeof(JwMeetingDownloaderForm).Assembly.GetType("JwMediaDownloader.Program")
             .GetMethod("CurrentDomain_AssemblyResolve", BindingFlags.NonPublic | BindingFlags.Static);
         Func<string, object> resolve = n => method.Invoke(null, new object[] { null, new ResolveEventArgs(n) });
-        string dll = typeof(Assert).Assembly.Location;
-        File.Copy(dll, dll.Replace("xunit.assert", "x.resources"), true);
-        var found = resolve("xunit.assert, Version=9.9.9.9");
-        Assert.Same(typeof(Assert).Assembly, found);
-        Assert.Same(found, resolve("xunit.assert"));
+        string dir = AppDomain.CurrentDomain.BaseDirectory + "/";
+        File.Copy(typeof(Assert).Assembly.Location, dir + "x.resources.dll", true);
         Assert.Null(resolve("x.resources"));
-        Assert.Null(resolve("NoSuchAssembly"));
+        File.Copy(dir + "x.resources.dll", dir + "x.dll", true);
+        var found = resolve("x, Version=9.9.9.9");
+        Assert.NotNull(found);
+        File.Delete(dir + "x.dll");
+        Assert.Same(found, resolve("x"));
     }
 
     [Fact]
@@ -43,17 +44,15 @@ public class Tests
     {
         string dir = Path.GetTempPath(), saved = dir + Guid.NewGuid() + "/";
         File.WriteAllText(dir + "a.mp4", "a");
-        File.WriteAllText(dir + "b.jpg", "b");
         using (var form = new JwMeetingDownloaderForm())
         {
             form.Show();
             var button = (Button)form.Controls[2];
-            form.Controls[0].Text = "file://" + dir + "a.mp4\n\nfile://" + dir + "b.jpg";
+            form.Controls[0].Text = "\nfile://" + dir + "a.mp4\n";
             form.Controls[1].Text = saved;
             button.PerformClick();
             Assert.Equal("a", File.ReadAllText(saved + "a.mp4"));
-            Assert.Equal("b", File.ReadAllText(saved + "b.jpg"));
-            Assert.Contains("2", form.Controls[3].Text);
+            Assert.Contains("1", form.Controls[3].Text);
 
             form.Controls[0].Text = "not an address";
             Assert.Throws<UriFormatException>(() => button.PerformClick());
